@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Drawing;
 using System.Linq;
+using System.Threading;
 using TilePuzzle.Pieces;
 using Xunit;
 
@@ -65,7 +66,7 @@ namespace TilePuzzle.Tests
         }
 
         [Fact]
-        public void ShuffleKeepsThePiecesInANewOrderAndThrowsWhenEmpty()
+        public void ShuffleKeepsThePiecesInANewOrderMovesTheBlankAndThrowsWhenEmpty()
         {
             Puzzle<PuzzlePiece> puzzle = Board(0, 1, 2, 3, 4, 5, 6, 7);
             PuzzlePiece[] pieces = puzzle.Cast<PuzzlePiece>().ToArray();
@@ -74,6 +75,15 @@ namespace TilePuzzle.Tests
 
             Assert.NotEqual(pieces, puzzle.Cast<PuzzlePiece>());
             Assert.Equal(pieces.OrderBy(piece => piece.Position), puzzle.Cast<PuzzlePiece>().OrderBy(piece => piece.Position));
+            // The seed is the clock's millisecond, so each shuffle waits for a new one.
+            bool blankMoved = false;
+            for (int shuffle = 0; shuffle < 20 && !blankMoved; shuffle++)
+            {
+                Thread.Sleep(2);
+                puzzle.ShufflePuzzle();
+                blankMoved = !puzzle[8].IsEmpty;
+            }
+            Assert.True(blankMoved);
             Assert.Throws<ArgumentOutOfRangeException>(() => new Puzzle<PuzzlePiece>().ShufflePuzzle());
         }
 

@@ -77,9 +77,8 @@ namespace TilePuzzle.Pieces
                 // piece is left.
                 for (int i = 0; i < List.Count - 1; )
                 {
-                    // The upper bound is exclusive, so the piece at the current last index is
-                    // never drawn. The original last piece therefore always ends up last.
-                    randomItem = random.Next(0, List.Count - 1);
+                    // The upper bound is exclusive, so every piece left, the last one too, can be drawn.
+                    randomItem = random.Next(0, List.Count);
                     shuffledList.Add(List[randomItem]);
                     List.RemoveAt(randomItem);
                 }
