@@ -114,9 +114,7 @@ namespace TilePuzzle.Pieces
         {
             // If no piece is blank, dst stays null and Swap throws InvalidOperationException. A
             // null src throws in the same way.
-            int? dst;
-
-            dst = null;
+            int? dst = null;
             for (int i = 0; i < List.Count; i++)
             {
                 if ((List[i] as PuzzlePiece).IsEmpty)
